@@ -625,3 +625,16 @@ internal interface IDesktopWallpaper
 
     void Enable([MarshalAs(UnmanagedType.Bool)] bool enable);
 }
+
+[ComImport]
+[Guid("B63EA76D-1F85-456F-A19C-48159EFA858B")]
+[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+internal interface IShellItemArray
+{
+}
+
+[ComImport]
+[Guid("C2CF3110-460E-4FC1-B9D0-8A1C0C9CC4BD")]
+internal class DesktopWallpaperClass
+{
+}
