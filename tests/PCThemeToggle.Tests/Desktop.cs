@@ -21,10 +21,14 @@ internal static class Desktop
     internal static void UseWindowsFolder(bool withThemes)
     {
         string folder = Path.Combine(Path.GetTempPath(), "pc-theme-toggle-no-windows");
-        DirectoryInfo? directory = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-        while (withThemes && !Directory.Exists(folder = Path.Combine(directory!.FullName, "stubs", "windows")))
+        if (withThemes)
         {
-            directory = directory.Parent;
+            DirectoryInfo directory = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(directory.FullName, "stubs", "windows")))
+            {
+                directory = directory.Parent!;
+            }
+            folder = Path.Combine(directory.FullName, "stubs", "windows");
         }
         Directory.CreateDirectory(folder);
         Directory.SetCurrentDirectory(folder);
