@@ -63,13 +63,19 @@ static void read_monitors(void)
     }
 }
 
-static char *to_utf8(const WCHAR *text)
+static size_t length_of(const WCHAR *text)
 {
     size_t length = 0;
     while (text[length] != 0)
     {
         length++;
     }
+    return length;
+}
+
+static char *to_utf8(const WCHAR *text)
+{
+    size_t length = length_of(text);
     char *out = malloc(length * 3 + 1), *end = out;
     for (size_t i = 0; i < length; i++)
     {
@@ -90,11 +96,7 @@ static char *to_utf8(const WCHAR *text)
 /* A malloc'd copy of a UTF-16 string: Mono frees a returned one with free. */
 static WCHAR *copy(const WCHAR *text)
 {
-    size_t length = 0;
-    while (text[length] != 0)
-    {
-        length++;
-    }
+    size_t length = length_of(text);
     return memcpy(malloc((length + 1) * sizeof(WCHAR)), text, (length + 1) * sizeof(WCHAR));
 }
 
