@@ -37,8 +37,7 @@ internal static class Program
             }
         }
 
-        bool acquired;
-        using var instanceMutex = new Mutex(true, @"Local\PCThemeToggleTrayNative", out acquired);
+        using var instanceMutex = new Mutex(true, @"Local\PCThemeToggleTrayNative", out bool acquired);
         if (!acquired)
         {
             return 0;
