@@ -432,11 +432,11 @@ internal static class LockScreenManager
             RuntimeEnvironment.GetRuntimeDirectory(),
             "System.Runtime.WindowsRuntime.dll");
         Assembly bridge = Assembly.LoadFrom(runtimeBridge);
-        Type? extensions = bridge.GetType(
+        Type extensions = bridge.GetType(
             "System.WindowsRuntimeSystemExtensions",
             throwOnError: true);
 
-        foreach (MethodInfo method in extensions!.GetMethods(
+        foreach (MethodInfo method in extensions.GetMethods(
             BindingFlags.Public | BindingFlags.Static))
         {
             ParameterInfo[] parameters = method.GetParameters();
